@@ -1,0 +1,76 @@
+using UnityEngine;
+
+/// <summary>
+/// Ad and store-link helpers; ads go through a scene object found by name.
+/// </summary>
+public class AdsCaller : MonoBehaviour 
+{
+	public void ShowChartBoost()
+	{
+		GameObject.Find("ChartboostPersistentObject").BroadcastMessage("ShowChartboostAd");
+    }
+
+	public void ShowChartBoostOnExit()
+	{
+		Debug.Log("exit game tapped");
+		GameObject.Find("ChartboostPersistentObject").BroadcastMessage("ShowChartboostAd_invoked");		
+		// The 2 second delay gives the exit ad a chance to appear before quitting.
+		Invoke("ExitGameNow",2);
+    }
+
+	void ExitGameNow()
+	{
+		Debug.Log("Exiting the game");		
+		Application.Quit();
+	}
+
+	public void ShowAppLovin()
+	{
+		Debug.Log("show appLovin");
+		AppLovin.ShowInterstitial();
+	}
+
+
+	public void MoreGame()
+	{
+		// The store comes from the "appstore" pref; any other value opens nothing and just logs
+		// it.
+		if(PlayerPrefs.GetString("appstore") == "google")
+		{
+			Application.OpenURL(PlayerPrefs.GetString("moreGamesPage_googlePlay"));
+		}
+		else if(PlayerPrefs.GetString("appstore") == "amazon")
+		{
+			Application.OpenURL(PlayerPrefs.GetString("moreGamesPage_amazon"));
+		}
+		else if(PlayerPrefs.GetString("appstore") == "ios")
+		{
+			Application.OpenURL(PlayerPrefs.GetString("moreGamesPage_ios"));
+		}
+		else
+		{
+			Debug.Log(PlayerPrefs.GetString("appstore"));
+		}
+
+	}
+	public void RateGame()
+	{
+		if(PlayerPrefs.GetString("appstore") == "google")
+		{
+			Application.OpenURL(PlayerPrefs.GetString("rateGameLink_googlePlay"));
+		}
+		else if(PlayerPrefs.GetString("appstore") == "amazon")
+		{
+			Application.OpenURL(PlayerPrefs.GetString("rateGameLink_amazon"));
+		}
+		else if(PlayerPrefs.GetString("appstore") == "ios")
+		{
+			Application.OpenURL(PlayerPrefs.GetString("rateGameLink_ios"));
+		}
+		else
+		{
+			Debug.Log(PlayerPrefs.GetString("appstore"));
+		}
+
+	}
+}

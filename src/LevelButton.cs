@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelButton : MonoBehaviour 
+{
+	public LevelManager lvlMgr;
+	public int levelNum;
+
+	// Use this for initialization
+	void Start () 
+	{
+
+	}
+
+	public void setLevel()
+	{
+		lvlMgr.startLevel (levelNum);
+	}
+
+}

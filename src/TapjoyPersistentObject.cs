@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TapjoyPersistentObject : MonoBehaviour 
+{
+	RaycastHit rayCastHit;
+	Ray ray;
+	public TextMesh getTapPointsText;
+}
