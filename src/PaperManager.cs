@@ -59,13 +59,13 @@ public class PaperManager : MonoBehaviour
 	{
 		if(isGame)
 		{			
-			// While the tutorial object exists the score and timer stay frozen; the first tap only
-			// hides it.
+			// While the tutorial object exists the score and timer stay frozen; the first tap
+			// removes it.
 			if(tuto)
 			{
 				if(Input.GetMouseButtonDown(0))
 				{
-					tuto.SetActive(false);
+					Destroy(tuto);
 				}
 			}
 			else
@@ -149,8 +149,6 @@ public class PaperManager : MonoBehaviour
 	public void startLevel()
 	{
 		score = 0;
-		// Runs with the previous level's isWin still set; isWin is cleared just below.
-		updateScore();
 		targetScoreUI.text = string.Empty+targetScore;
 		scoreUI.color = scoreColor;
 		isWin = false;
@@ -159,6 +157,7 @@ public class PaperManager : MonoBehaviour
 		timer = 60;
 		timerUI.text = ((int)timer)+string.Empty;
 		canCount = false;
+		updateScore();
 		levelUI.text = "Level; "+level;
 		textPopUpTargetText.text = targetScore +string.Empty;
 		textPopUpObj.SetActive(true);
