@@ -16,6 +16,7 @@ public class BoomScript : MonoBehaviour {
 	void Start () {
 		this.GetComponent<SpriteRenderer>().sprite = boomList[Random.Range(0,boomList.Count)];
 
+		targetRotation = Mathf.Repeat(targetRotation, 360);
 		rotation = new Vector3 (0, 0, targetRotation);
 		scale = new Vector3 (targetScale, targetScale, targetScale);
 

@@ -53,7 +53,7 @@ public class GenerateButton : MonoBehaviour
 				foreach (Transform t in but.transform)
 				{
 					Text txt = t.GetComponent<Text> ();
-					if (t != null)
+					if (txt != null)
 					{
 						int num = 1 + i * xNum + j;
 

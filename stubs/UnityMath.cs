@@ -95,6 +95,7 @@ namespace UnityEngine
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static float Sign(float f) => f >= 0 ? 1 : -1;
+		public static float Repeat(float t, float length) => t - (float)Math.Floor(t / length) * length;
 	}
 
 	public static class Random
