@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 public class GenericButtons : MonoBehaviour 
 {
@@ -15,11 +14,7 @@ public class GenericButtons : MonoBehaviour
 	public void ExitGame()
 	{
 		Debug.Log ("Exiting the game");
-		#if UNITY_EDITOR
-		        Application.Quit();
-		#else
-		        Application.Quit();
-		#endif	
+		Application.Quit();
 	}
 
 	public void OpenURL(string url)

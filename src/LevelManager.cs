@@ -55,7 +55,7 @@ public class LevelManager : MonoBehaviour {
 			manager.startLevel ();
 			Invoke ("startGame", 0.2f);
 		}
-		else if (manager.level <= levelList.Count && (bool)levelList [manager.level - 1]) {
+		else if (manager.level <= levelList.Count && levelList [manager.level - 1]) {
 			currentLevel = (GameObject)Instantiate (levelList [manager.level - 1]);
 			manager.targetScore = targetList [manager.level - 1];
 			manager.startLevel ();
