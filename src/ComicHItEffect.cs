@@ -34,7 +34,7 @@ public class ComicHItEffect : MonoBehaviour
 	{
 		if(makeBoom)
 		{
-			Boom(new Vector3(0,0,0));
+			Boom(Vector3.zero);
 			makeBoom = false;
 		}
 		// After a Boom, canBoom stays false for 0.5 seconds before it turns true again.

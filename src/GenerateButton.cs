@@ -87,7 +87,7 @@ public class GenerateButton : MonoBehaviour
 		t.anchorMin = anchorMin;
 		t.anchorMax = anchorMax;
 
-		t.offsetMax = t.offsetMin = new Vector2 (0, 0);
+		t.offsetMax = t.offsetMin = Vector2.zero;
 	}
 
 	// Update is called once per frame
