@@ -12,8 +12,8 @@ public class BGRand : MonoBehaviour {
 		
 	}
 
-	public void randBg(int x){
-		if (x%2 == 0){
+	public void randBg(int level){
+		if (level%2 == 0){
 			this.GetComponent<SpriteRenderer>().sprite = bgList[1];
 			cam.backgroundColor = black;
 		}

@@ -55,12 +55,12 @@ public class GenerateButton : MonoBehaviour
 					Text txt = t.GetComponent<Text> ();
 					if (txt != null)
 					{
-						int num = 1 + i * xNum + j;
+						int levelNum = 1 + i * xNum + j;
 
-						but.GetComponent<LevelButton> ().levelNum = num;
-						if (num <= lvlMgr.lastLevel)
+						but.GetComponent<LevelButton> ().levelNum = levelNum;
+						if (levelNum <= lvlMgr.lastLevel)
 						{
-							txt.text = num + "";
+							txt.text = levelNum + "";
 						}
 						else
 						{

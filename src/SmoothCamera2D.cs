@@ -30,10 +30,10 @@ public class SmoothCamera2D : MonoBehaviour
 				// Keeping the camera's x locks it to vertical following only.
 				point.x = transform.position.x;
 			}
-			Vector3 point2 = camera.WorldToViewportPoint(point);
+			Vector3 viewportPoint = camera.WorldToViewportPoint(point);
 			// Offset between the target and the world point now at screen center, at the target's
 			// depth.
-			Vector3 delta = point - camera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, point2.z));
+			Vector3 delta = point - camera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, viewportPoint.z));
 			Vector3 destination = transform.position + delta;
 			transform.position = Vector3.SmoothDamp(transform.position, destination, ref velocity, dampTime);
 		}
